@@ -35,10 +35,22 @@ public class Gametel
 
     #region Interface
     /// <summary>
-    /// Built once, when the class is first used. The constructor makes JNI calls, so that first use
-    /// must happen where the Android player activity is running.
+    /// Built once, when the class is first used. The constructor makes JNI calls, so where no Android
+    /// player activity with the handler is running at that first use, plugin stays null.
     /// </summary>
-    private static GametelPlugin plugin = new AndroidPlugin();
+    private static GametelPlugin plugin;
+
+    static Gametel()
+    {
+        try
+        {
+            plugin = new AndroidPlugin();
+        }
+        catch (Exception)
+        {
+            plugin = null;
+        }
+    }
 
     /// <summary>Is the specified key active in this frame for the specified device.</summary>
     /// <param name="deviceId">Gametel device Id (see gt_event.h).</param>

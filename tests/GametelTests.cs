@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Runtime.Loader;
 using com.unity3d.player;
 using UnityEngine;
 using Xunit;
@@ -75,6 +78,13 @@ public class GametelTests
         pads.disconnect(5);
         Assert.Equal(new int[] { 6 }, Gametel.GetConnectedDevices());
         pads.disconnect(6);
+        // Loaded afresh where no activity is set, as in the editor: no pads and no key held.
+        AssemblyLoadContext editor = new AssemblyLoadContext("editor", true);
+        editor.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Stubs.dll"));
+        Type fresh = editor.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Gametel.dll")).GetType("Gametel");
+        Assert.Empty((int[])fresh.GetMethod("GetConnectedDevices").Invoke(null, null));
+        Assert.False((bool)fresh.GetMethod("GetKey", new Type[] { typeof(int) }).Invoke(null, new object[] { Gametel.KEY_START }));
+        editor.Unload();
     }
 
     [Fact]
